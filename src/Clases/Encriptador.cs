@@ -1,0 +1,27 @@
+using System;
+using Microsoft.VisualBasic;
+
+namespace VelviTra.Clases
+{
+    public class Encriptador
+    {
+        private static int pass1 = 0;
+        private static int ctr = 0;
+
+        public string EncryptPass(string Valor)
+        {
+            string newPass = "";
+            pass1 = (Valor.Trim().Length);
+            ctr = 1;
+
+            while ((ctr <= pass1))
+            {
+                int valorascii = Convert.ToChar(Valor.Trim().Substring(ctr - 1, 1));
+                newPass = Convert.ToString(newPass) + Convert.ToString((Strings.Chr(valorascii+17)));
+                ctr = ctr + 1;
+            }
+
+            return newPass;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace VelviTra.Clases
+{
+    public class ListadoPackingListSinDespacho
+    {
+        public long Num_Plist { get; set; }
+
+    }
+}

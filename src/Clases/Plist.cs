@@ -1,0 +1,7 @@
+namespace VelviTra.Clases
+{
+    public class Plist
+    {
+        public long Num_Plist { get; set; }
+    }
+}
