@@ -372,6 +372,7 @@ namespace VelviTra.Modelo
         {
             SqlCommand sqlComma = new SqlCommand();
             sqlComma.Connection = sqlConex;
+            sqlConex.Close();
             return true;
 
 

@@ -1,5 +1,4 @@
 using VelviTra.Clases;
-using VelviTra.DataAccess;
 using System.Web;
 
 namespace VelviTra.Servicios

@@ -1,4 +1,3 @@
-using VelviTra.DataAccess;
 using System.Data.SqlClient;
 using System.Web;
 

@@ -1,4 +1,3 @@
-using VelviTra.DataAccess;
 using System.Web;
 
 namespace VelviTra.Servicios

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using VelviTra.Clases;
 using System.Data;
-using VelviTra.DatosGenerales.CodigosPutlicos;
 using VelviTra.Modelo;
-using VelviTra.Datos;
 
 namespace VelviTra.Servicios
 {

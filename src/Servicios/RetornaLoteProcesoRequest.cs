@@ -1,5 +1,4 @@
 using VelviTra.Clases;
-using VelviTra.DataAccess;
 using System;
 using System.Data.SqlClient;
 using System.Web;
