@@ -56,6 +56,15 @@ namespace VelviTra.Servicios
 			
 			CodProductor_Mas_kilos=ProductorkilosResponse.CodProductor_Mas_kilos.ToString();
 
+            //INSERTAR INPUT PROCESO
+            if (!Insertar(VaciarTarjarequest.NumProceso, VaciarTarjarequest.xtarja, VaciarTarjarequest.TipoProceso, VaciarTarjarequest.xfecha, VaciarTarjarequest.xhora, VaciarTarjarequest.Id_Planta,
+                           VaciarTarjarequest.Cod_Tem, VaciarTarjarequest.Id_Linea))
+            {
+                Response.Realizado = false;
+                Response.MensajeSalida = "Se produjo un error al vaciar tarja";
+                return Response;
+            }
+
             //OBTENER PESO NETO VACIADO
             RetornaDatoRequest retornadato = new RetornaDatoRequest();
             ResponseRetornaDato RetornaPesoNetoResponse = new ResponseRetornaDato();
@@ -72,15 +81,6 @@ namespace VelviTra.Servicios
                 DatoPesoNeto = Convert.ToDouble(RetornaPesoNetoResponse.DatoCampo);
             }
 
-
-            //INSERTAR INPUT PROCESO
-            if (!Insertar(VaciarTarjarequest.NumProceso, VaciarTarjarequest.xtarja, VaciarTarjarequest.TipoProceso, VaciarTarjarequest.xfecha, VaciarTarjarequest.xhora, VaciarTarjarequest.Id_Planta,
-                           VaciarTarjarequest.Cod_Tem, VaciarTarjarequest.Id_Linea))
-            {
-                Response.Realizado = false;
-                Response.MensajeSalida = "Se produjo un error al vaciar tarja";
-                return Response;
-            }
 
             //VALIDAR OUTPUT CREADO
 
