@@ -21,6 +21,9 @@ namespace VelviTra
         /// </summary>
         public static List<ServiceHost> AbrirServicios()
         {
+            // Each open service keeps two pool threads waiting for requests; without more at hand, Mono's slow
+            // thread injection holds the first requests for many seconds.
+            ThreadPool.SetMinThreads(4 * Servicios.Length, 4 * Servicios.Length);
             List<ServiceHost> hosts = new List<ServiceHost>();
             foreach (Type servicio in Servicios)
             {
