@@ -1,3 +1,4 @@
+// Part of the SQL Server stand-in (stubs/ServidorSql, not the real server): the SQLite database that runs what the sessions send.
 using System.Globalization;
 using System.Text.RegularExpressions;
 using Microsoft.Data.Sqlite;

@@ -1,3 +1,4 @@
+// Part of the SQL Server stand-in (stubs/ServidorSql, not the real server): the TDS tokens it writes and the RPC parameters it reads.
 using System.Buffers.Binary;
 using System.Globalization;
 using System.Text;

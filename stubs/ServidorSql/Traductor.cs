@@ -1,3 +1,4 @@
+// Part of the SQL Server stand-in (stubs/ServidorSql, not the real server): the rewriting of T-SQL into SQLite's SQL.
 using System.Text;
 using System.Text.RegularExpressions;
 
