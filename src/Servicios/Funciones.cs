@@ -32,9 +32,7 @@ namespace VelviTra.Servicios
         public ResponseRetornaDato RetornaDato(RetornaDatoRequest RetornaDatorequest)
         {
             ResponseRetornaDato response = new ResponseRetornaDato();
-            AccesoDatosSQL db = new AccesoDatosSQL();
-
-            DataTable dt = db.ejecutarSelectDt(db.select(RetornaDatorequest.Tabla, RetornaDatorequest.Campo, RetornaDatorequest.Filtro));
+            DataTable dt = Seleccionar(RetornaDatorequest);
             if (dt != null && dt.Rows.Count > 0)
             {
                 response.Valido = true;
@@ -53,9 +51,7 @@ namespace VelviTra.Servicios
         public ResponseRetornaFoto RetornaFoto(RetornaDatoRequest RetornaDatorequest)
         {
             ResponseRetornaFoto response = new ResponseRetornaFoto();
-            AccesoDatosSQL db = new AccesoDatosSQL();
-
-            DataTable dt = db.ejecutarSelectDt(db.select(RetornaDatorequest.Tabla, RetornaDatorequest.Campo, RetornaDatorequest.Filtro));
+            DataTable dt = Seleccionar(RetornaDatorequest);
             if (dt != null && dt.Rows.Count > 0)
             {
                 response.Valido = true;
@@ -194,13 +190,9 @@ namespace VelviTra.Servicios
         {
             ResponseProductorConMasKilosEntrada response = new ResponseProductorConMasKilosEntrada();
 
-            DataTable dt = Consultar("SELECT TOP 1 T.Cod_Productor FROM Input_Proceso I " +
-                                     "INNER JOIN Tarjas T ON T.Id_Tarja = I.Id_Tarja AND T.Cod_Tem = I.Cod_Tem" + FiltroProceso("I") +
-                                     " GROUP BY T.Cod_Productor ORDER BY SUM(T.Peso_Neto * T.Num_Envases) DESC",
-                ParametrosProceso(ProductorConMasKilosEntradarequest.TipoProcesoOrigen, ProductorConMasKilosEntradarequest.NumProcesoOrigen,
-                                  ProductorConMasKilosEntradarequest.Cod_Tem, ProductorConMasKilosEntradarequest.Id_Planta));
-            response.CodProductor_Mas_kilos = dt != null && dt.Rows.Count > 0 ? dt.Rows[0][0].ToString() : "";
-            response.MensajeSalida = dt == null ? "Se produjo un error al leer las tarjas vaciadas" : "OK";
+            response.CodProductor_Mas_kilos = ProductorMayorEntrada(ProductorConMasKilosEntradarequest.TipoProcesoOrigen, ProductorConMasKilosEntradarequest.NumProcesoOrigen,
+                                                                    ProductorConMasKilosEntradarequest.Cod_Tem, ProductorConMasKilosEntradarequest.Id_Planta);
+            response.MensajeSalida = "OK";
             return response;
         }
 
@@ -236,22 +228,17 @@ namespace VelviTra.Servicios
         public ResponseEstablecerProductorConMasKilos EstablecerProductorConMasKilos(EstablecerProductorConMasKilosRequest EstablecerProductorConMasKilosrequest)
         {
             ResponseEstablecerProductorConMasKilos response = new ResponseEstablecerProductorConMasKilos();
-            ProductorConMasKilosEntradaRequest request = new ProductorConMasKilosEntradaRequest();
-
-            request.Cod_Tem = EstablecerProductorConMasKilosrequest.Cod_Tem;
-            request.Id_Planta = EstablecerProductorConMasKilosrequest.Id_Planta;
-            request.NumProcesoOrigen = EstablecerProductorConMasKilosrequest.NumProceso;
-            request.TipoProcesoOrigen = EstablecerProductorConMasKilosrequest.TipoProceso;
-            string productor = ProductorConMasKilosEntrada(request).CodProductor_Mas_kilos;
+            EstablecerProductorConMasKilosRequest r = EstablecerProductorConMasKilosrequest;
+            string productor = ProductorMayorEntrada(r.TipoProceso, r.NumProceso, r.Cod_Tem, r.Id_Planta);
 
             response.valido = true;
             response.MensajeSalida = "OK";
-            if (productor != "" && productor != EstablecerProductorConMasKilosrequest.Prod_Anterior)
+            if (productor != "" && productor != r.Prod_Anterior)
             {
                 AccesoDatosSQL db = new AccesoDatosSQL();
                 db.iniTransaccion();
                 db.ejecutarQueryTransaccion("UPDATE Tarjas SET Cod_Productor = @Cod_Productor WHERE Cod_Tem = @Cod_Tem AND Id_Tarja IN (SELECT O.Id_Tarja FROM Output_Proceso O" + FiltroProceso("O") + ")",
-                    ParametrosProceso(request.TipoProcesoOrigen, request.NumProcesoOrigen, request.Cod_Tem, request.Id_Planta)
+                    ParametrosProceso(r.TipoProceso, r.NumProceso, r.Cod_Tem, r.Id_Planta)
                         .Concat(new[] { new SqlParameter("@Cod_Productor", productor) }).ToArray());
                 response.valido = db.finTransaccion();
                 response.MensajeSalida = response.valido ? "OK" : "No se pudo actualizar el productor de las tarjas de salida";
@@ -335,14 +322,7 @@ namespace VelviTra.Servicios
         public string ProductorConMasKilos(SqlCommand Comando, string tipo, long num, string Cod_Tem, string Id_Planta)
         {
             if (tipo != "RE")
-            {
-                ProductorConMasKilosEntradaRequest request = new ProductorConMasKilosEntradaRequest();
-                request.Cod_Tem = Cod_Tem;
-                request.Id_Planta = Id_Planta;
-                request.NumProcesoOrigen = num;
-                request.TipoProcesoOrigen = tipo;
-                return ProductorConMasKilosEntrada(request).CodProductor_Mas_kilos;
-            }
+                return ProductorMayorEntrada(tipo, num, Cod_Tem, Id_Planta);
             return DatoRecepcion(Comando, "Cod_Productor", num, Cod_Tem, Id_Planta);
         }
 
@@ -427,6 +407,18 @@ namespace VelviTra.Servicios
             return db.finTransaccion() ? "OK" : "No se pudieron establecer las proporciones en " + tabla;
         }
 
+        /// <summary>
+        /// Grower with the most kilos (Peso_Neto x Num_Envases) among the tags emptied into the process; "" when none.
+        /// </summary>
+        private string ProductorMayorEntrada(string tipo, long num, string Cod_Tem, string Id_Planta)
+        {
+            DataTable dt = Consultar("SELECT TOP 1 T.Cod_Productor FROM Input_Proceso I " +
+                                     "INNER JOIN Tarjas T ON T.Id_Tarja = I.Id_Tarja AND T.Cod_Tem = I.Cod_Tem" + FiltroProceso("I") +
+                                     " GROUP BY T.Cod_Productor ORDER BY SUM(T.Peso_Neto * T.Num_Envases) DESC",
+                ParametrosProceso(tipo, num, Cod_Tem, Id_Planta));
+            return dt != null && dt.Rows.Count > 0 ? dt.Rows[0][0].ToString() : "";
+        }
+
         private string DatoRecepcion(SqlCommand Comando, string campo, long num, string Cod_Tem, string Id_Planta)
         {
             Comando.Parameters.Clear();
@@ -435,6 +427,12 @@ namespace VelviTra.Servicios
             Comando.Parameters.AddWithValue("@Id_Planta", Id_Planta ?? "");
             Comando.CommandText = "SELECT " + campo + " FROM Enc_Recep WHERE Num_Recep = @Num_Recep AND Cod_Tem = @Cod_Tem AND Id_Planta = @Id_Planta";
             return Convert.ToString(Comando.ExecuteScalar());
+        }
+
+        private static DataTable Seleccionar(RetornaDatoRequest RetornaDatorequest)
+        {
+            AccesoDatosSQL db = new AccesoDatosSQL();
+            return db.ejecutarSelectDt(db.select(RetornaDatorequest.Tabla, RetornaDatorequest.Campo, RetornaDatorequest.Filtro));
         }
 
         private DataTable Consultar(string sql, params SqlParameter[] parametros)

@@ -25,7 +25,7 @@ static class Traductor
         (new Regex(@"^\s*update\s+(\w+)\s+set\s+(.*?)\s+from\s+(\w+)\s+as\s+\1\s+where\s+", Opciones), "UPDATE $3 SET $2 WHERE "),
     };
 
-    static readonly Regex Top = new(@"^(\s*select\s+(distinct\s+)?)top\s*(\(\s*(\d+)\s*\)|(\d+))", Opciones);
+    static readonly Regex Top = new(@"^(\s*select\s+(distinct\s+)?)top\s*\(?\s*(\d+)\s*\)?", Opciones);
     static readonly Regex Marca = new("\u0001(\\d+)\u0002");
 
     public static string Traducir(string sql)
@@ -59,9 +59,8 @@ static class Traductor
         var top = Top.Match(texto);
         if (top.Success)
         {
-            string limite = top.Groups[4].Success ? top.Groups[4].Value : top.Groups[5].Value;
             texto = texto.Substring(0, top.Index) + top.Groups[1].Value + texto.Substring(top.Index + top.Length);
-            texto = texto.TrimEnd().TrimEnd(';') + " LIMIT " + limite;
+            texto = texto.TrimEnd().TrimEnd(';') + " LIMIT " + top.Groups[3].Value;
         }
         return Marca.Replace(texto, m => literales[int.Parse(m.Groups[1].Value)]);
     }
