@@ -11,7 +11,7 @@ namespace VelviTra.Tests
 {
     public class RecepcionTests
     {
-        static ResponseGuardarRecepcionSinPelonCamionCompleto Recibir(string k, int bultos, bool nueva = true)
+        static ResponseGuardarRecepcionSinPelonCamionCompleto Recibir(string k, int bultos, bool nueva = true, Action<GuardarRecepcionSinPelonCamionCompletoRequest> cambiar = null)
         {
             if (nueva)
             {
@@ -20,11 +20,13 @@ namespace VelviTra.Tests
             }
             if (Convert.ToInt32(Escalar("SELECT count(*) FROM Base_Pallet WHERE Cod_Base = 'BP0'")) == 0)
                 Ejecutar("INSERT INTO Base_Pallet VALUES ('BP0', 0)");
-            return new Recepcion().GuardarRecepcionSinPelonCamionCompleto(new GuardarRecepcionSinPelonCamionCompletoRequest {
+            var request = new GuardarRecepcionSinPelonCamionCompletoRequest {
                 Id_Planta = Planta, Cod_Tem = k, Fecha = "2026-12-14", GuiaProductor = 555, Cod_Productor = "PA" + k, Cod_Variedad = "VA" + k,
                 Cod_Producto = "PR" + k, Cod_Estado = "ES" + k, Cod_Bodega = "BA" + k, KilosGuia = 1000, PesoEntrada = 1000, CantidadBultos = bultos,
                 Patente = "AB1234", Rut_Chofer = "11-1", Nom_Chofer = "Pedro", HumedadInicial = 18.5m, Cod_Envase = "EN" + k,
-                Cod_ClienteInt = "CI" + k, Cod_Origen = "OR" + k, Cod_Predio = "F1" });
+                Cod_ClienteInt = "CI" + k, Cod_Origen = "OR" + k, Cod_Predio = "F1" };
+            cambiar?.Invoke(request);
+            return new Recepcion().GuardarRecepcionSinPelonCamionCompleto(request);
         }
 
         static string Etiqueta(TcpListener oyente)
@@ -124,6 +126,25 @@ namespace VelviTra.Tests
         }
 
         [Fact]
+        public void Recepcion_guarda_y_consulta_textos_con_apostrofo()
+        {
+            const string temporada = "91'08";
+            Ejecutar("INSERT INTO Producto VALUES ('PR''9108', 'Ciruela seca', 'ES9108', 1); INSERT INTO Envase VALUES ('EN''9108', 'Bin', 10)");
+
+            var respuesta = Recibir("9108", 2, cambiar: r => { r.Cod_Tem = temporada; r.Cod_Producto = "PR'9108"; r.Nom_Chofer = "Pedro O'Higgins"; });
+            var pesos = new Recepcion().ActualizarPesosTarjaDetalle(new ActualizarPesosTarjaDetalleRequest {
+                NumRecep = 1, Cod_Tem = temporada, Id_Planta = Planta, Cod_Envase = "EN'9108", Peso_Entrada = 1000, Peso_Salida = 400, Cantidad = 2 });
+
+            Assert.True(respuesta.Realizado, respuesta.MensajeSalida);
+            Assert.True(pesos.Realizado);
+            Assert.Equal(1, Assert.Single(new Recepcion().ListadoPrincipalRecepcion(new ListadoPrincipalRecepcionRequest { Cod_Tem = temporada, Id_Planta = Planta }).lista).Num_Recep);
+            var datos = new Recepcion().ObtenerDatosRecepcion(new ObtenerDatosRecepcionRequest { Cod_Tem = temporada, Id_Planta = Planta, NumRecep = 1 });
+            Assert.Equal("Pedro O'Higgins", datos.Nom_Chofer);
+            Assert.Equal(2, datos.listaDetalle.Count);
+            Assert.All(datos.listaDetalle, l => Assert.Equal(290, l.Peso_Neto));
+        }
+
+        [Fact]
         public void ImprimirEtiquetaTarja_envia_a_la_impresora_de_caja_la_etiqueta_de_la_tarja()
         {
             TcpListener oyente = new TcpListener(IPAddress.Loopback, 0);
@@ -131,11 +152,11 @@ namespace VelviTra.Tests
             try
             {
                 Ejecutar($"INSERT INTO PC_Etiquetadora VALUES ('127.0.0.1', {((IPEndPoint)oyente.LocalEndpoint).Port}, 'CAJA', 'RED')");
-                Recibir("9107", 1);
+                Recibir("9107", 1, cambiar: r => r.Cod_Tem = "91'07");
 
                 var respuesta = new Recepcion().ImprimirEtiquetaTarja(new ImprimirEtiquetaTarjaRequest {
                     Productor = "Agrícola A", Variedad = "D'Agen", Producto = "Ciruela seca", Peso = 290, Tarja = "0000000001", Fecha = "14/12/2026",
-                    Cod_Productor = "PA9107", Nom_ClienteInt = "Cliente interno", TotalBins = "1", Num_Lote = 1, Cod_Tem = "9107", Id_Planta = Planta });
+                    Cod_Productor = "PA9107", Nom_ClienteInt = "Cliente interno", TotalBins = "1", Num_Lote = 1, Cod_Tem = "91'07", Id_Planta = Planta });
 
                 Assert.True(respuesta.Realizado);
                 string etiqueta = Etiqueta(oyente);

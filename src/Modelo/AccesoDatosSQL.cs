@@ -105,12 +105,13 @@ namespace VelviTra.Modelo
             return SQL;
         }
 
-        public DataTable ejecutarSelectDt(string sql)
+        public DataTable ejecutarSelectDt(string sql, params SqlParameter[] parametros)
         {
             try
             {
                 DataTable dt = new DataTable();
                 SqlDataAdapter da = new SqlDataAdapter(sql, Conexion);
+                da.SelectCommand.Parameters.AddRange(parametros);
 
                 da.Fill(dt);
                 return dt;
@@ -300,7 +301,7 @@ namespace VelviTra.Modelo
 
         }
 
-        public void ejecutarQueryTransaccionRealizado(string sql, ref bool Realizado)
+        public void ejecutarQueryTransaccionRealizado(string sql, ref bool Realizado, params SqlParameter[] parametros)
         {
             try
             {
@@ -311,6 +312,7 @@ namespace VelviTra.Modelo
                 cmd.CommandType = CommandType.Text;
 
                 cmd.CommandText = sql;
+                cmd.Parameters.AddRange(parametros);
                 cmd.ExecuteNonQuery();
 
                 Realizado = true;

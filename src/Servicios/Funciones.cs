@@ -27,12 +27,12 @@ namespace VelviTra.Servicios
         }
 
         /// <summary>
-        /// First column of select Campo from Tabla where Filtro, as text.
+        /// First column of select Campo from Tabla where Filtro (with the values of its parameters), as text.
         /// </summary>
-        public ResponseRetornaDato RetornaDato(RetornaDatoRequest RetornaDatorequest)
+        public ResponseRetornaDato RetornaDato(RetornaDatoRequest RetornaDatorequest, params SqlParameter[] parametros)
         {
             ResponseRetornaDato response = new ResponseRetornaDato();
-            DataTable dt = Seleccionar(RetornaDatorequest);
+            DataTable dt = Seleccionar(RetornaDatorequest, parametros);
             if (dt != null && dt.Rows.Count > 0)
             {
                 response.Valido = true;
@@ -429,10 +429,10 @@ namespace VelviTra.Servicios
             return Convert.ToString(Comando.ExecuteScalar());
         }
 
-        private static DataTable Seleccionar(RetornaDatoRequest RetornaDatorequest)
+        private static DataTable Seleccionar(RetornaDatoRequest RetornaDatorequest, params SqlParameter[] parametros)
         {
             AccesoDatosSQL db = new AccesoDatosSQL();
-            return db.ejecutarSelectDt(db.select(RetornaDatorequest.Tabla, RetornaDatorequest.Campo, RetornaDatorequest.Filtro));
+            return db.ejecutarSelectDt(db.select(RetornaDatorequest.Tabla, RetornaDatorequest.Campo, RetornaDatorequest.Filtro), parametros);
         }
 
         private DataTable Consultar(string sql, params SqlParameter[] parametros)

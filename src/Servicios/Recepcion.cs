@@ -19,10 +19,11 @@ namespace VelviTra.Servicios
             string StrSql = " SELECT Num_Recep,Fecha,Num_Guia,Nom_ClienteInt," +
                                 " Nom_Productor,Des_Variedad" +
                                 " From SGN2_RecepcionSeca_Listado" +
-                                " Where isnull(CerradoValor,0)=0 and Cod_Tem=" + ListadoPrincipalRecepcionrequest.Cod_Tem +
-                                " AND Id_Planta = '" + ListadoPrincipalRecepcionrequest.Id_Planta + "' Order by Num_Recep Desc";
+                                " Where isnull(CerradoValor,0)=0 and Cod_Tem=@Cod_Tem" +
+                                " AND Id_Planta = @Id_Planta Order by Num_Recep Desc";
 
-            dt = objSQL.ejecutarSelectDt(StrSql);
+            dt = objSQL.ejecutarSelectDt(StrSql, new SqlParameter("@Cod_Tem", ListadoPrincipalRecepcionrequest.Cod_Tem ?? ""),
+                                         new SqlParameter("@Id_Planta", ListadoPrincipalRecepcionrequest.Id_Planta ?? ""));
             if (dt.Rows.Count == 0)
             {
                 ListadoRecepcion l = new ListadoRecepcion();
@@ -78,28 +79,10 @@ namespace VelviTra.Servicios
                                 " Id_Planta, Patente, Rut_Chofer, Nom_Chofer, Num_OrdenCompra, Humedad_Inicial," +
                                 " TotalHumAjustada, Cod_Envase, Peso_Salida, cerrado," +
                                 " peso_carro, peso_carroSal,Peso_Entrada,Cod_ClienteInt,Cod_OriDest,Id_PlantaOrigen) VALUES (" +
-                                NumRecep.ToString() + ",'" +
-                                GuardarRecepcionSinPelonCamionCompletorequest.Cod_Tem + "',Convert(Varchar,'" +
-                                GuardarRecepcionSinPelonCamionCompletorequest.Fecha + "',103), " +
-                                GuardarRecepcionSinPelonCamionCompletorequest.GuiaProductor.ToString() + ",0,0,'" +
-                                GuardarRecepcionSinPelonCamionCompletorequest.Cod_Bodega + "', '" +
-                                GuardarRecepcionSinPelonCamionCompletorequest.Cod_Productor + "','" +
-                                GuardarRecepcionSinPelonCamionCompletorequest.Cod_Predio + "','" +
-                                GuardarRecepcionSinPelonCamionCompletorequest.Cod_Variedad + "','" +
-                                GuardarRecepcionSinPelonCamionCompletorequest.Cod_Producto + "', '" +
-                                GuardarRecepcionSinPelonCamionCompletorequest.Cod_Estado + "', " +
-                                GuardarRecepcionSinPelonCamionCompletorequest.KilosGuia.ToString().Replace(",", ".") + ", " +
-                                GuardarRecepcionSinPelonCamionCompletorequest.CantidadBultos.ToString().Replace(",", ".") + ", '" +
-                                GuardarRecepcionSinPelonCamionCompletorequest.Id_Planta + "','" +
-                                GuardarRecepcionSinPelonCamionCompletorequest.Patente + "','" +
-                                GuardarRecepcionSinPelonCamionCompletorequest.Rut_Chofer + "','" +
-                                GuardarRecepcionSinPelonCamionCompletorequest.Nom_Chofer + "',0, " +
-                                GuardarRecepcionSinPelonCamionCompletorequest.HumedadInicial.ToString().Replace(",", ".") + ",0,'" +
-                                GuardarRecepcionSinPelonCamionCompletorequest.Cod_Envase + "',0,0,0,0," +
-                                GuardarRecepcionSinPelonCamionCompletorequest.PesoEntrada.ToString().Replace(",", ".") + ",'" +
-                                GuardarRecepcionSinPelonCamionCompletorequest.Cod_ClienteInt + "','"+GuardarRecepcionSinPelonCamionCompletorequest.Cod_Origen+"','"+
-                                GuardarRecepcionSinPelonCamionCompletorequest.Id_Planta +"')";
-            objSQL.ejecutarQueryTransaccionRealizado(SqlEnc, ref guardo);
+                                "@Num_Recep, @Cod_Tem, Convert(Varchar,@Fecha,103), @Num_Guia, 0, 0, @Cod_Bodega, @Cod_Productor, @Cod_Predio," +
+                                " @Cod_Variedad, @Cod_Producto, @Cod_Estado, @Kilos_Guia, @Num_Bultos, @Id_Planta, @Patente, @Rut_Chofer, @Nom_Chofer, 0," +
+                                " @Humedad_Inicial, 0, @Cod_Envase, 0, 0, 0, 0, @Peso_Entrada, @Cod_ClienteInt, @Cod_OriDest, @Id_Planta)";
+            objSQL.ejecutarQueryTransaccionRealizado(SqlEnc, ref guardo, ParametrosRecepcion(GuardarRecepcionSinPelonCamionCompletorequest, NumRecep));
 
             if (!guardo)
             {
@@ -145,9 +128,9 @@ namespace VelviTra.Servicios
 
                 RetornaDatorequest.Tabla = "Producto with (nolock)";
                 RetornaDatorequest.Campo = "Cod_Estado";
-                RetornaDatorequest.Filtro = "Cod_Producto = '" + GuardarRecepcionSinPelonCamionCompletorequest.Cod_Producto + "'";
+                RetornaDatorequest.Filtro = "Cod_Producto = @Cod_Producto";
 
-                ResponseRetornaDato = funciones.RetornaDato(RetornaDatorequest);
+                ResponseRetornaDato = funciones.RetornaDato(RetornaDatorequest, new SqlParameter("@Cod_Producto", GuardarRecepcionSinPelonCamionCompletorequest.Cod_Producto ?? ""));
 
                 if (!ResponseRetornaDato.Valido)
                 {
@@ -192,13 +175,11 @@ namespace VelviTra.Servicios
                             "Bod_Altura, Bod_Calle, Bod_Profundidad, " +
                             "Estado_Control, Estado_Fumigado, " +
                             "Cod_Producto, Cod_Base, Cod_Bodega, Peso_Bruto, " +
-                            "Cod_variedad, cod_estado, tara_base, cod_productor, Id_Planta, Id_Planta_Actual,Completo, Orden_Venta,Cod_ClienteInt,Estado_Inspeccion, Id_PlantaOrigen) VALUES ('" +
-                            tarjaIdTarja + "','" + GuardarRecepcionSinPelonCamionCompletorequest.Cod_Tem + "',Convert(Varchar,'" + tarjafecha + "',103), " + 0.ToString() + ",'RE'," + NumRecep.ToString() + ", '', 0,'" +
-                            GuardarRecepcionSinPelonCamionCompletorequest.Cod_Envase + "',1,0,0,0, '" + tarjaCalidad + "', " + Convert.ToInt32(tarjaFumigada).ToString() + ", '" +
-                            GuardarRecepcionSinPelonCamionCompletorequest.Cod_Producto + "','" + Cod_Base + "', '" +
-                            GuardarRecepcionSinPelonCamionCompletorequest.Cod_Bodega + "',0,'" + GuardarRecepcionSinPelonCamionCompletorequest.Cod_Variedad + "', '" + GuardarRecepcionSinPelonCamionCompletorequest.Cod_Estado + "',0,'" + Prod_Cod_Productor + "','"+
-                            GuardarRecepcionSinPelonCamionCompletorequest.Id_Planta +"','"+GuardarRecepcionSinPelonCamionCompletorequest.Id_Planta+"',0,'0', '"+ GuardarRecepcionSinPelonCamionCompletorequest.Cod_ClienteInt+ "', 0, '"+GuardarRecepcionSinPelonCamionCompletorequest.Id_Planta+ "')";
-                        objSQL.ejecutarQueryTransaccionRealizado(SqlTarja, ref guardo);
+                            "Cod_variedad, cod_estado, tara_base, cod_productor, Id_Planta, Id_Planta_Actual,Completo, Orden_Venta,Cod_ClienteInt,Estado_Inspeccion, Id_PlantaOrigen) VALUES (" +
+                            "@Id_Tarja, @Cod_Tem, Convert(Varchar,@Fecha_Tarja,103), " + 0.ToString() + ",'RE', @Num_Recep, '', 0, " +
+                            "@Cod_Envase,1,0,0,0, '" + tarjaCalidad + "', " + Convert.ToInt32(tarjaFumigada).ToString() + ", " +
+                            "@Cod_Producto, @Cod_Base, @Cod_Bodega, 0, @Cod_Variedad, @Cod_Estado, 0, @Prod_Cod_Productor, @Id_Planta, @Id_Planta, 0, '0', @Cod_ClienteInt, 0, @Id_Planta)";
+                        objSQL.ejecutarQueryTransaccionRealizado(SqlTarja, ref guardo, ParametrosRecepcion(GuardarRecepcionSinPelonCamionCompletorequest, NumRecep, tarjaIdTarja, tarjafecha, Cod_Base, Prod_Cod_Productor));
 
                         if (!guardo)
                         {
@@ -209,9 +190,8 @@ namespace VelviTra.Servicios
                         }
                         guardo = false;
                         //Genera det_recep
-                        string SqlDetRecep = "INSERT INTO Det_Recep (Cod_Tem, Id_Tarja, Num_Recep, Id_Planta) VALUES ('" +
-                            GuardarRecepcionSinPelonCamionCompletorequest.Cod_Tem + "', '" + tarjaIdTarja + "', " + NumRecep.ToString() + ", '" + GuardarRecepcionSinPelonCamionCompletorequest.Id_Planta + "')";
-                        objSQL.ejecutarQueryTransaccionRealizado(SqlDetRecep, ref guardo);
+                        string SqlDetRecep = "INSERT INTO Det_Recep (Cod_Tem, Id_Tarja, Num_Recep, Id_Planta) VALUES (@Cod_Tem, @Id_Tarja, @Num_Recep, @Id_Planta)";
+                        objSQL.ejecutarQueryTransaccionRealizado(SqlDetRecep, ref guardo, ParametrosRecepcion(GuardarRecepcionSinPelonCamionCompletorequest, NumRecep, tarjaIdTarja));
                         if (!guardo)
                         {
                             response.MensajeSalida = "Se Produjo un problema al crear registro de detalle recepción";
@@ -222,10 +202,9 @@ namespace VelviTra.Servicios
                         guardo = false;
 
                         //Genera tarja herencia
-                        string SqlTarjasHerencia = "INSERT INTO Herencia (Id_Tarja,Fumigado_H, Calidad_H, Cod_Tem, Fecha) VALUES ('" +
-                            tarjaIdTarja + "'," + Convert.ToInt32(tarjaFumigada).ToString() + ",'" + tarjaCalidad + "', '" + GuardarRecepcionSinPelonCamionCompletorequest.Cod_Tem +
-                            "', Convert(Varchar,'" + tarjafecha + "',103))";
-                        objSQL.ejecutarQueryTransaccionRealizado(SqlTarjasHerencia, ref guardo);
+                        string SqlTarjasHerencia = "INSERT INTO Herencia (Id_Tarja,Fumigado_H, Calidad_H, Cod_Tem, Fecha) VALUES (@Id_Tarja," +
+                            Convert.ToInt32(tarjaFumigada).ToString() + ",'" + tarjaCalidad + "', @Cod_Tem, Convert(Varchar,@Fecha_Tarja,103))";
+                        objSQL.ejecutarQueryTransaccionRealizado(SqlTarjasHerencia, ref guardo, ParametrosRecepcion(GuardarRecepcionSinPelonCamionCompletorequest, NumRecep, tarjaIdTarja, tarjafecha));
 
                         if (!guardo)
                         {
@@ -237,9 +216,8 @@ namespace VelviTra.Servicios
                         guardo = false;
 
                         //Genera prod_tarata
-                        string Prod_Tarja = "INSERT INTO Prod_Tarja (Id_Tarja, Cod_Productor, Porc_Prod, Cod_Tem, Id_Planta) VALUES ('" +
-                            tarjaIdTarja + "','" + Prod_Cod_Productor + "', 1, '" + GuardarRecepcionSinPelonCamionCompletorequest.Cod_Tem + "','" + GuardarRecepcionSinPelonCamionCompletorequest.Id_Planta + "')";
-                        objSQL.ejecutarQueryTransaccionRealizado(Prod_Tarja, ref guardo);
+                        string Prod_Tarja = "INSERT INTO Prod_Tarja (Id_Tarja, Cod_Productor, Porc_Prod, Cod_Tem, Id_Planta) VALUES (@Id_Tarja, @Prod_Cod_Productor, 1, @Cod_Tem, @Id_Planta)";
+                        objSQL.ejecutarQueryTransaccionRealizado(Prod_Tarja, ref guardo, ParametrosRecepcion(GuardarRecepcionSinPelonCamionCompletorequest, NumRecep, tarjaIdTarja, Prod_Cod_Productor: Prod_Cod_Productor));
                         if (!guardo)
                         {
                             response.MensajeSalida = "Se Produjo un problema al crear registro de Productor tarja";
@@ -250,11 +228,9 @@ namespace VelviTra.Servicios
                         guardo = false;
 
                         //Genera prod_lotes
-                        string Prod_Lotes = "INSERT INTO Prod_Lotes (Id_Tarja, Num_Recep, Porc_Lote, Cod_Tem, Id_Planta, Cod_Tipo_Proceso) VALUES ('" +
-                            tarjaIdTarja + "'," + NumRecep.ToString() + ", 1, '" + GuardarRecepcionSinPelonCamionCompletorequest.Cod_Tem + "','" + GuardarRecepcionSinPelonCamionCompletorequest.Id_Planta
-                            + "','RE')";
+                        string Prod_Lotes = "INSERT INTO Prod_Lotes (Id_Tarja, Num_Recep, Porc_Lote, Cod_Tem, Id_Planta, Cod_Tipo_Proceso) VALUES (@Id_Tarja, @Num_Recep, 1, @Cod_Tem, @Id_Planta, 'RE')";
 
-                        objSQL.ejecutarQueryTransaccionRealizado(Prod_Lotes, ref guardo);
+                        objSQL.ejecutarQueryTransaccionRealizado(Prod_Lotes, ref guardo, ParametrosRecepcion(GuardarRecepcionSinPelonCamionCompletorequest, NumRecep, tarjaIdTarja));
                         if (!guardo)
                         {
                             response.MensajeSalida = "Se Produjo un problema al crear registro de Productor lote";
@@ -266,9 +242,9 @@ namespace VelviTra.Servicios
                         //Obtener predio productor
                         string Prod_Cod_Predio = funciones.GetPredioTarja(sqlComando2,tarjaIdTarja, Prod_Cod_Productor, NumRecep, "RE", GuardarRecepcionSinPelonCamionCompletorequest.Cod_Tem, GuardarRecepcionSinPelonCamionCompletorequest.Id_Planta);
                         guardo = false;
-                        string SqlDet_TarjaProductorRot = "INSERT INTO Det_TarjaProductorRot (Id_Tarja, Cod_Tem, Cod_Productor, Cod_Predio, Num_Envases) VALUES ('" +
-                            tarjaIdTarja + "', '" + GuardarRecepcionSinPelonCamionCompletorequest.Cod_Tem + "','" + Prod_Cod_Productor + "','" + Prod_Cod_Predio + "',1)";
-                        objSQL.ejecutarQueryTransaccionRealizado(SqlDet_TarjaProductorRot, ref guardo);
+                        string SqlDet_TarjaProductorRot = "INSERT INTO Det_TarjaProductorRot (Id_Tarja, Cod_Tem, Cod_Productor, Cod_Predio, Num_Envases) VALUES (@Id_Tarja, @Cod_Tem, @Prod_Cod_Productor, @Prod_Cod_Predio, 1)";
+                        objSQL.ejecutarQueryTransaccionRealizado(SqlDet_TarjaProductorRot, ref guardo, ParametrosRecepcion(GuardarRecepcionSinPelonCamionCompletorequest, NumRecep, tarjaIdTarja,
+                                                                 Prod_Cod_Productor: Prod_Cod_Productor, Prod_Cod_Predio: Prod_Cod_Predio));
 
                         if (!guardo)
                         {
@@ -302,10 +278,11 @@ namespace VelviTra.Servicios
                             " Nom_Productor,Cod_Predio,Nom_Predio,Cod_Producto,Des_Producto,Cod_Envase,Des_Envase,Tara_Envase,Id_Tarja, " +
                             "Peso_Neto,Peso_Bruto,Id_Planta,Cerrado " +
                             " FROM SGN2_RecepcionSeca_EncabezadoDetalle " +
-                            "Where Cod_Tem='" + ObtenerDatosRecepcionrequest.Cod_Tem + "' AND Id_Planta = '" + ObtenerDatosRecepcionrequest.Id_Planta +"' and Num_Recep=" + ObtenerDatosRecepcionrequest.NumRecep.ToString() + ""+
+                            "Where Cod_Tem=@Cod_Tem AND Id_Planta = @Id_Planta and Num_Recep=@Num_Recep"+
                             " Order by Num_Recep Desc";
 
-            dt = objSQL.ejecutarSelectDt(StrSql);
+            dt = objSQL.ejecutarSelectDt(StrSql, new SqlParameter("@Cod_Tem", ObtenerDatosRecepcionrequest.Cod_Tem ?? ""),
+                                         new SqlParameter("@Id_Planta", ObtenerDatosRecepcionrequest.Id_Planta ?? ""), new SqlParameter("@Num_Recep", ObtenerDatosRecepcionrequest.NumRecep));
             foreach (DataRow row in dt.Rows)
             {
                 
@@ -379,9 +356,9 @@ namespace VelviTra.Servicios
             ResponseRetornaDato ResponseRetornaDato = new ResponseRetornaDato();
             RetornaDatorequest.Tabla = "Envase with (nolock)";
             RetornaDatorequest.Campo = "isnull(Tara_Envase,0) as Tara_Envase";
-            RetornaDatorequest.Filtro = "Cod_Envase = '" + ActualizarPesosTarjaDetallerequest.Cod_Envase + "'";
+            RetornaDatorequest.Filtro = "Cod_Envase = @Cod_Envase";
 
-            ResponseRetornaDato = func.RetornaDato(RetornaDatorequest);
+            ResponseRetornaDato = func.RetornaDato(RetornaDatorequest, new SqlParameter("@Cod_Envase", ActualizarPesosTarjaDetallerequest.Cod_Envase ?? ""));
             if (!ResponseRetornaDato.Valido)
             {
                 Tara_Envase = 0;
@@ -410,8 +387,8 @@ namespace VelviTra.Servicios
                 "Peso_Salida=" + ActualizarPesosTarjaDetallerequest.Peso_Salida.ToString().Replace(",", ".")+", " +
                 "Total_Kilos = Total_Kilos + "+TotalKilos.ToString().Replace(",", ".")+" "+
 
-                "WHERE Num_Recep ="+ActualizarPesosTarjaDetallerequest.NumRecep.ToString()+" AND Cod_Tem= '"+ActualizarPesosTarjaDetallerequest.Cod_Tem+"' AND Id_Planta = '"+ActualizarPesosTarjaDetallerequest.Id_Planta+ "'" ;
-            objSQL.ejecutarQueryTransaccionRealizado(Sql, ref guardo);
+                "WHERE Num_Recep = @Num_Recep AND Cod_Tem= @Cod_Tem AND Id_Planta = @Id_Planta" ;
+            objSQL.ejecutarQueryTransaccionRealizado(Sql, ref guardo, ParametrosPesos(ActualizarPesosTarjaDetallerequest));
             if (!guardo)
             {
                 response.MensajeSalida = "Se Produjo un problema al actualizar registro de encabezado.";
@@ -424,8 +401,8 @@ namespace VelviTra.Servicios
                 "Peso_Neto = "+Peso_Neto.ToString().Replace(",", ".") + ", " +
                 "Peso_Bruto = " + Peso_Bruto.ToString().Replace(",", ".") + " " +
                
-                "WHERE Cod_Tem='" + ActualizarPesosTarjaDetallerequest.Cod_Tem + "' and  Id_Tarja in (Select Id_Tarja from Det_Recep where Num_Recep = " + ActualizarPesosTarjaDetallerequest.NumRecep.ToString() + " AND Cod_Tem = '" + ActualizarPesosTarjaDetallerequest.Cod_Tem + "' AND Id_Planta = '" + ActualizarPesosTarjaDetallerequest.Id_Planta + "')";
-            objSQL.ejecutarQueryTransaccionRealizado(Sql, ref guardo);
+                "WHERE Cod_Tem=@Cod_Tem and  Id_Tarja in (Select Id_Tarja from Det_Recep where Num_Recep = @Num_Recep AND Cod_Tem = @Cod_Tem AND Id_Planta = @Id_Planta)";
+            objSQL.ejecutarQueryTransaccionRealizado(Sql, ref guardo, ParametrosPesos(ActualizarPesosTarjaDetallerequest));
             
             if (objSQL.finTransaccion())
             {
@@ -473,8 +450,9 @@ namespace VelviTra.Servicios
             string EstadoFruta="";
             RetornaDatorequest.Tabla = "SGN2_RecepcionSeca_EncabezadoDetalle with (nolock)";
             RetornaDatorequest.Campo = "Top 1 Des_Estado";
-            RetornaDatorequest.Filtro = "Num_Recep=" + ImprimirEtiquetaTarjarequest.Num_Lote.ToString() + " and Cod_Tem='" + ImprimirEtiquetaTarjarequest.Cod_Tem + "' and Id_Planta='"+ImprimirEtiquetaTarjarequest.Id_Planta+"'";
-            ResponseRetornaDato = func.RetornaDato(RetornaDatorequest);
+            RetornaDatorequest.Filtro = "Num_Recep=@Num_Recep and Cod_Tem=@Cod_Tem and Id_Planta=@Id_Planta";
+            ResponseRetornaDato = func.RetornaDato(RetornaDatorequest, new SqlParameter("@Num_Recep", ImprimirEtiquetaTarjarequest.Num_Lote),
+                                                   new SqlParameter("@Cod_Tem", ImprimirEtiquetaTarjarequest.Cod_Tem ?? ""), new SqlParameter("@Id_Planta", ImprimirEtiquetaTarjarequest.Id_Planta ?? ""));
             if (ResponseRetornaDato.Valido)
             {
                 EstadoFruta = ResponseRetornaDato.DatoCampo;
@@ -506,12 +484,50 @@ namespace VelviTra.Servicios
             return response;
         }
 
+        /// <summary>
+        /// Values of the reception, and of the tag being created, as parameters of the statements that save them.
+        /// </summary>
+        private static SqlParameter[] ParametrosRecepcion(GuardarRecepcionSinPelonCamionCompletoRequest request, long NumRecep, string Id_Tarja = "",
+                                                          string Fecha_Tarja = "", string Cod_Base = "", string Prod_Cod_Productor = "", string Prod_Cod_Predio = "")
+        {
+            return new SqlParameter[] {
+                new SqlParameter("@Num_Recep", NumRecep),
+                new SqlParameter("@Cod_Tem", request.Cod_Tem ?? ""),
+                new SqlParameter("@Id_Planta", request.Id_Planta ?? ""),
+                new SqlParameter("@Fecha", request.Fecha ?? ""),
+                new SqlParameter("@Num_Guia", request.GuiaProductor),
+                new SqlParameter("@Cod_Bodega", request.Cod_Bodega ?? ""),
+                new SqlParameter("@Cod_Productor", request.Cod_Productor ?? ""),
+                new SqlParameter("@Cod_Predio", request.Cod_Predio ?? ""),
+                new SqlParameter("@Cod_Variedad", request.Cod_Variedad ?? ""),
+                new SqlParameter("@Cod_Producto", request.Cod_Producto ?? ""),
+                new SqlParameter("@Cod_Estado", request.Cod_Estado ?? ""),
+                new SqlParameter("@Kilos_Guia", request.KilosGuia),
+                new SqlParameter("@Num_Bultos", request.CantidadBultos),
+                new SqlParameter("@Patente", request.Patente ?? ""),
+                new SqlParameter("@Rut_Chofer", request.Rut_Chofer ?? ""),
+                new SqlParameter("@Nom_Chofer", request.Nom_Chofer ?? ""),
+                new SqlParameter("@Humedad_Inicial", request.HumedadInicial),
+                new SqlParameter("@Cod_Envase", request.Cod_Envase ?? ""),
+                new SqlParameter("@Peso_Entrada", request.PesoEntrada),
+                new SqlParameter("@Cod_ClienteInt", request.Cod_ClienteInt ?? ""),
+                new SqlParameter("@Cod_OriDest", request.Cod_Origen ?? ""),
+                new SqlParameter("@Id_Tarja", Id_Tarja),
+                new SqlParameter("@Fecha_Tarja", Fecha_Tarja),
+                new SqlParameter("@Cod_Base", Cod_Base ?? ""),
+                new SqlParameter("@Prod_Cod_Productor", Prod_Cod_Productor ?? ""),
+                new SqlParameter("@Prod_Cod_Predio", Prod_Cod_Predio ?? "") };
+        }
 
-
-
-
-
-
-        
+        /// <summary>
+        /// Reception, season and plant whose weights are updated, as parameters.
+        /// </summary>
+        private static SqlParameter[] ParametrosPesos(ActualizarPesosTarjaDetalleRequest request)
+        {
+            return new SqlParameter[] {
+                new SqlParameter("@Num_Recep", request.NumRecep),
+                new SqlParameter("@Cod_Tem", request.Cod_Tem ?? ""),
+                new SqlParameter("@Id_Planta", request.Id_Planta ?? "") };
+        }
     }
 }
