@@ -68,16 +68,19 @@ namespace VelviTra.Tests
         }
 
         [Fact]
-        public void MoverTarja_rechaza_la_misma_bodega_una_posicion_ocupada_una_tarja_repetida_y_un_movimiento_desconocido()
+        public void MoverTarja_rechaza_la_misma_bodega_una_posicion_ocupada_una_tarja_repetida_una_de_otra_planta_y_un_movimiento_desconocido()
         {
-            Preparar("9504", "M950401", "M950402", "M950403");
+            Preparar("9504", "M950401", "M950402", "M950403", "M950404");
             Ejecutar("UPDATE Tarjas SET Cod_Bodega = 'BB9504', Bod_Calle = 1, Bod_Profundidad = 1, Bod_Altura = 1 WHERE Id_Tarja = 'M950403'");
+            Ejecutar("UPDATE Tarjas SET Id_Planta = 'PL2', Id_Planta_Actual = 'PL2' WHERE Id_Tarja = 'M950404'");
 
             Assert.Equal("La Tarja M950401 ya se encuentra en la bodega seleccionada", Mover("9504", "M950401", 0, "BA").MensajeSalida);
             Assert.EndsWith("de la bodega BB9504 está ocupada", Mover("9504", "M950401", 0, banda: 1, piso: 1, altura: 1).MensajeSalida);
             long numero = Mover("9504", "M950401", 0).Nro_MovimientoTarjaCreado;
             Assert.Equal("La Tarja M950401 ya fué ingresada en este numero de movimiento", Mover("9504", "M950401", numero, "BA").MensajeSalida);
             Assert.Equal("El número de movimiento enviado : 999999 no es válido", Mover("9504", "M950402", 999999).MensajeSalida);
+            Assert.Equal("La Tarja M950404 no se encuentra en la planta", Mover("9504", "M950404", 0).MensajeSalida);
+            Assert.Equal(0, Convert.ToInt32(Escalar("SELECT count(*) FROM Det_MovimientoTarja WHERE Id_Tarja = 'M950404'")));
         }
     }
 }

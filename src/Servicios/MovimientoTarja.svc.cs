@@ -249,6 +249,12 @@ namespace VelviTra.Servicios
                 oTarja.CodVariedad = row["Cod_Variedad"].ToString();
                 oTarja.CodProductor = row["Cod_Productor"].ToString();
             }
+            if (dataTable.Rows.Count == 0)
+            {
+                ResponseMoverTarja.Realizado = false;
+                ResponseMoverTarja.MensajeSalida = "La Tarja " + MoverTarjarequest.Id_Tarja + " no se encuentra en la planta";
+                return ResponseMoverTarja;
+            }
 
             //Validar si la tarja ya ha sido movida
             ValidarExisterequest = new ValidarExisteRequest();
@@ -310,7 +316,7 @@ namespace VelviTra.Servicios
                 //Crear cabecera de movimiento de tarja
                 db.iniTransaccion();
                 string strEnc_MovimientoTarja = (" Insert Into Enc_MovimientoTarja (FechaHora,Cod_Persona,Nombre_Pc,Id_Planta,Cod_Tem) " +
-                                 " Values ('" + DateTime.Now.ToString("yyyyMMdd") + "','" + EscaparSql(strCodPersonal) + "', '" + EscaparSql(MoverTarjarequest.Equipo) + "','" + EscaparSql(MoverTarjarequest.Id_Planta) + "','" + EscaparSql(MoverTarjarequest.Cod_Tem) + "')");
+                                 " Values ('" + DateTime.Now.ToString("yyyyMMdd HH:mm:ss") + "','" + EscaparSql(strCodPersonal) + "', '" + EscaparSql(MoverTarjarequest.Equipo) + "','" + EscaparSql(MoverTarjarequest.Id_Planta) + "','" + EscaparSql(MoverTarjarequest.Cod_Tem) + "')");
                 db.ejecutarQueryTransaccion(strEnc_MovimientoTarja);
 
                 LNro_MovimientoTarja = Convert.ToInt64(db.idtrx("Enc_MovimientoTarja", "Nro_MovimientoTarja"));
