@@ -29,6 +29,16 @@ namespace VelviTra.Tests
         }
 
         [Fact]
+        public void EncryptPass_da_lo_mismo_con_llamadas_simultaneas()
+        {
+            string[] resultados = new string[2000];
+            System.Threading.Tasks.Parallel.For(0, resultados.Length, i => resultados[i] = new Encriptador().EncryptPass(new string('a', 1 + i % 40)));
+
+            for (int i = 0; i < resultados.Length; i++)
+                Assert.Equal(new string('r', 1 + i % 40), resultados[i]);
+        }
+
+        [Fact]
         public void El_programa_abre_los_nueve_servicios_que_publican_su_wsdl_y_atienden_por_soap()
         {
             BaseDatos.Ejecutar("INSERT INTO Tarjas (Id_Tarja, Cod_Tem, Fecha_Tarja, Peso_Neto, Num_Envases, Estado_Fumigado) VALUES ('T900200001', '9002', '20261214', 10, 1, 0)");

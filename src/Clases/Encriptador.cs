@@ -5,8 +5,8 @@ namespace VelviTra.Clases
 {
     public class Encriptador
     {
-        private static int pass1 = 0;
-        private static int ctr = 0;
+        private int pass1 = 0;
+        private int ctr = 0;
 
         public string EncryptPass(string Valor)
         {
