@@ -70,10 +70,12 @@ namespace VelviTra.Tests
             Insertar("9304", "F930401");
             Insertar("9304", "F930402");
             Ejecutar($"INSERT INTO Enc_FumigadoValbi (Num_Fumigado, Cod_Tem, Id_Planta, Cod_Camara, Fecha_Inicio, Orden_Trabajo, Dosis, Cerrado) VALUES (2, '9304', '{Planta}', 'BB9304', '12/15/2026', 56, 3, 1)");
+            Ejecutar($"INSERT INTO Enc_FumigadoValbi (Num_Fumigado, Cod_Tem, Id_Planta, Cod_Camara, Fecha_Inicio, Orden_Trabajo, Dosis, Cerrado) VALUES (3, '9304', '{Planta}', 'BB9304', '12/13/2026', 57, 3, NULL)");
 
             var lista = new Fumigado().ListadoPrincipalFumigado(new ListadoPrincipalFumigadoRequest { Cod_Tem = "9304", Id_Planta = Planta });
 
-            var fumigacion = Assert.Single(lista.lista);
+            Assert.Equal(new long[] { 1, 3 }, lista.lista.Select(f => f.Num_Fumigado));
+            var fumigacion = lista.lista[0];
             Assert.Equal(2, fumigacion.Total_Tarjas);
             Assert.Equal(600m, fumigacion.Peso);
             Assert.Equal("Bodega B", fumigacion.Des_Bodega);

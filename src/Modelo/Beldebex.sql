@@ -280,7 +280,7 @@ CREATE TABLE Enc_FumigadoValbi (
     Dosis int NOT NULL,
     Cod_Personal varchar(10) NULL,
     Cod_ClienteInt varchar(10) NULL,
-    Cerrado bit NOT NULL,
+    Cerrado bit NULL,
     PRIMARY KEY (Num_Fumigado, Cod_Tem, Id_Planta)
 );
 

@@ -67,7 +67,8 @@ namespace VelviTra.Servicios
                 listadoF.Cod_Bodega = r["Cod_Bodega"].ToString().Trim();
                 listadoF.Cod_Tem = r["Cod_Tem"].ToString().Trim();
                 listadoF.Id_Planta = r["Id_Planta"].ToString().Trim();
-                listadoF.Cerrado = Convert.ToBoolean(r["Cerrado"].ToString());
+                if (!string.IsNullOrEmpty(r["Cerrado"].ToString()))
+                    listadoF.Cerrado = Convert.ToBoolean(r["Cerrado"].ToString());
                 listadoF.Total_Tarjas = Convert.ToInt32(r["Total_Tarjas"].ToString());
                 listadoF.EstadoMostrar = r["EstadoMostrar"].ToString();
                 listadoF.Cod_ClienteInt = r["Cod_ClienteInt"].ToString();
