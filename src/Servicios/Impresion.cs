@@ -48,6 +48,10 @@ namespace VelviTra.Servicios
                 response.realizado = false;
                 response.mensaje = "Se produjo un error al imprimir";
             }
+            finally
+            {
+                oClient.Close();
+            }
 
             return response;
 

@@ -256,7 +256,8 @@ namespace VelviTra.Servicios
                 long nro_negocio = 0;
                 retornar.Tabla = "Enc_OrdenPedido with (nolock)";
                 retornar.Campo = "Nro_Negocio";
-                retornar.Filtro = "Nro_Embarque='" + EscaparSql(pack.Nro_Embarque) + "' and Cod_Cliente='" + EscaparSql(pack.Cod_Cliente) + "' and Cod_ClienteInt='" + EscaparSql(pack.Cod_ClienteInt) + "'";
+                retornar.Filtro = "Nro_Embarque='" + EscaparSql(pack.Nro_Embarque) + "' and Cod_Cliente='" + EscaparSql(pack.Cod_Cliente) + "' and Cod_ClienteInt='" + EscaparSql(pack.Cod_ClienteInt) + "'"
+                              + " and Cod_Tem='" + EscaparSql(VaciadarTarjaPackingListrequest.Cod_Tem) + "'";
                 rretornar = objFunciones.RetornaDato(retornar);
                 if (rretornar.Valido && rretornar.DatoCampo != string.Empty)
                 {

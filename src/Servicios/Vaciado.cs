@@ -150,6 +150,12 @@ namespace VelviTra.Servicios
                 ProductorConMasKilosResponse = Fnc.EstablecerProductorConMasKilos(ProductorConMasKilosRequest);
 
                 bool ok = ProductorConMasKilosResponse.valido;
+                if (!ok)
+                {
+                    Response.Realizado = false;
+                    Response.MensajeSalida = "No se pudo establecer productor con más kilos";
+                    return Response;
+                }
 
             }
 
