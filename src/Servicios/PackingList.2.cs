@@ -251,8 +251,8 @@ namespace VelviTra.Servicios
                 }
                 #endregion
 
-                // Stays 0 when no sales order matches the shipment, client and internal client,
-                // and that 0 is what gets written to Det_OrdenPedidoTarjas.
+                // Stays 0 when no sales order of the season matches the shipment, client and internal
+                // client, and that 0 is what gets written to Det_OrdenPedidoTarjas.
                 long nro_negocio = 0;
                 retornar.Tabla = "Enc_OrdenPedido with (nolock)";
                 retornar.Campo = "Nro_Negocio";
