@@ -5,16 +5,16 @@ namespace VelviTra.Clases
 {
     public class Encriptador
     {
-        private int pass1 = 0;
+        private int largo = 0;
         private int ctr = 0;
 
         public string EncryptPass(string Valor)
         {
             string newPass = "";
-            pass1 = (Valor.Trim().Length);
+            largo = (Valor.Trim().Length);
             ctr = 1;
 
-            while ((ctr <= pass1))
+            while ((ctr <= largo))
             {
                 int valorascii = Convert.ToChar(Valor.Trim().Substring(ctr - 1, 1));
                 newPass = Convert.ToString(newPass) + Convert.ToString((Strings.Chr(valorascii+17)));

@@ -187,13 +187,13 @@ namespace VelviTra.Servicios
             }
 
             // 3) Validar que la tarja no se encuentre reservada a otro proceso
-            RetornaDatoRequest RetornaDataResquest = new RetornaDatoRequest();
+            RetornaDatoRequest RetornaDataRequest = new RetornaDatoRequest();
             ResponseRetornaDato RetornaDataResponse = new ResponseRetornaDato();
-            RetornaDataResquest.Tabla = "Tarjas with (nolock)";
-            RetornaDataResquest.Campo = "isnull(Cod_Tipo_ProcesoReserva,'') as Cod_Tipo_ProcesoReserva";
-            RetornaDataResquest.Filtro = "Id_Tarja='" + idTarja + "' AND Cod_Tem = '" + codTem + "'";
+            RetornaDataRequest.Tabla = "Tarjas with (nolock)";
+            RetornaDataRequest.Campo = "isnull(Cod_Tipo_ProcesoReserva,'') as Cod_Tipo_ProcesoReserva";
+            RetornaDataRequest.Filtro = "Id_Tarja='" + idTarja + "' AND Cod_Tem = '" + codTem + "'";
 
-            RetornaDataResponse = funcion.RetornaDato(RetornaDataResquest);
+            RetornaDataResponse = funcion.RetornaDato(RetornaDataRequest);
             if (RetornaDataResponse.Valido && RetornaDataResponse.DatoCampo != String.Empty)
             {
                 response.Realizado = false;

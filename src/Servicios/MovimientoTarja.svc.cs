@@ -149,7 +149,7 @@ namespace VelviTra.Servicios
 
             AccesoDatosSQL db = new AccesoDatosSQL();
             DataTable dataTable = new DataTable();
-            Funciones x = new Funciones();
+            Funciones funcion = new Funciones();
 
             string strSQL = "";
 
@@ -158,7 +158,7 @@ namespace VelviTra.Servicios
 
             ValidarExisterequest.Tabla = "Tarjas with (nolock)";
             ValidarExisterequest.Filtro = "Id_Tarja='" + EscaparSql(MoverTarjarequest.Id_Tarja) + "' AND Cod_Tem = '" + EscaparSql(MoverTarjarequest.Cod_Tem) + "'";
-            responseValidarExiste = x.ValidarExiste(ValidarExisterequest);
+            responseValidarExiste = funcion.ValidarExiste(ValidarExisterequest);
             //Validar si existe la tarja
             if (!responseValidarExiste.Existe)
             {
@@ -180,7 +180,7 @@ namespace VelviTra.Servicios
                 ValidacionPosicionBodegarequest.Piso = MoverTarjarequest.Piso;
                 ValidacionPosicionBodegarequest.Altura = MoverTarjarequest.Altura;
 
-                ResponseValidacionPosicionBodega = x.ValidarPosicionBodega(ValidacionPosicionBodegarequest);
+                ResponseValidacionPosicionBodega = funcion.ValidarPosicionBodega(ValidacionPosicionBodegarequest);
                 if (!ResponseValidacionPosicionBodega.Valido)
                 {
                     ResponseMoverTarja.Realizado = false;
@@ -205,7 +205,7 @@ namespace VelviTra.Servicios
 
                 ValidarExisterequest.Tabla = "Enc_MovimientoTarja with (nolock)";
                 ValidarExisterequest.Filtro = "Cod_Tem = '" + EscaparSql(MoverTarjarequest.Cod_Tem) + "' and Nro_MovimientoTarja=" + MoverTarjarequest.Nro_MovimientoTarja.ToString() ;
-                responseValidarExiste = x.ValidarExiste(ValidarExisterequest);
+                responseValidarExiste = funcion.ValidarExiste(ValidarExisterequest);
                 if (!responseValidarExiste.Existe)
                 {
 
@@ -219,7 +219,7 @@ namespace VelviTra.Servicios
             //Validar si tarja si fue  despachada 
             ValidarExisterequest.Tabla = "Tarjas with (nolock)";
             ValidarExisterequest.Filtro = "Id_Tarja='" + EscaparSql(MoverTarjarequest.Id_Tarja) + "' AND Cod_Tem = '" + EscaparSql(MoverTarjarequest.Cod_Tem) + "' and Tip_Proc_Final<>''";
-            if (x.ValidarExiste(ValidarExisterequest).Existe)
+            if (funcion.ValidarExiste(ValidarExisterequest).Existe)
             {
 
                 ResponseMoverTarja.Realizado = false;
@@ -262,7 +262,7 @@ namespace VelviTra.Servicios
 
             ValidarExisterequest.Tabla = "Det_MovimientoTarja with (nolock)";
             ValidarExisterequest.Filtro = "Id_Tarja='" + EscaparSql(MoverTarjarequest.Id_Tarja) + "' AND Cod_Tem = '" + EscaparSql(MoverTarjarequest.Cod_Tem) + "' and Nro_MovimientoTarja=" + MoverTarjarequest.Nro_MovimientoTarja.ToString();
-            if (x.ValidarExiste(ValidarExisterequest).Existe)
+            if (funcion.ValidarExiste(ValidarExisterequest).Existe)
             {
 
                 ResponseMoverTarja.Realizado = false;
@@ -291,7 +291,7 @@ namespace VelviTra.Servicios
                 retornaDatorequest.Campo = "Cod_Personal";
                 retornaDatorequest.Filtro = "Cod_Usuario='" + EscaparSql(MoverTarjarequest.CodUsuario) + "'";
 
-                responseRetornaDato = x.RetornaDato(retornaDatorequest);
+                responseRetornaDato = funcion.RetornaDato(retornaDatorequest);
                 if (responseRetornaDato.Valido)
                 {
                     if (responseRetornaDato.DatoCampo != string.Empty)

@@ -14,9 +14,9 @@ namespace VelviTra.Servicios
         {
             
             ResponseExisteTarja response = new ResponseExisteTarja();
-            using (BeldebexEntities ie = new BeldebexEntities())
+            using (BeldebexEntities db = new BeldebexEntities())
             {
-                var Datos = ie.Tarjas.FirstOrDefault(s => s.Id_Tarja == ExisteTarjarequest.Id_Tarja);
+                var Datos = db.Tarjas.FirstOrDefault(s => s.Id_Tarja == ExisteTarjarequest.Id_Tarja);
                 if(Datos!= null)
                 {
                     response.existe = true;

@@ -98,18 +98,18 @@ namespace VelviTra.Servicios
                 //EXIISTE OUTPUT, ESTABLECER TOTAL KILOS
 
                 //PERPORCION DE TARJAS POR PROCESO
-                EstablecerProporcionesTarjasPorProcesoRequest ProporcionesTarjaSampleRequest = new EstablecerProporcionesTarjasPorProcesoRequest();
-                ResponseEstablecerProporcionesTarjasPorProceso ProporcionesTarjaSampleResponse = new ResponseEstablecerProporcionesTarjasPorProceso();
+                EstablecerProporcionesTarjasPorProcesoRequest ProporcionesTarjaProcesoRequest = new EstablecerProporcionesTarjasPorProcesoRequest();
+                ResponseEstablecerProporcionesTarjasPorProceso ProporcionesTarjaProcesoResponse = new ResponseEstablecerProporcionesTarjasPorProceso();
 
-                ProporcionesTarjaSampleRequest.Cod_Tem = VaciarTarjarequest.Cod_Tem;
-                ProporcionesTarjaSampleRequest.Id_Planta = VaciarTarjarequest.Id_Planta;
-                ProporcionesTarjaSampleRequest.Num_Proc_Final = VaciarTarjarequest.NumProceso;
-                ProporcionesTarjaSampleRequest.Tip_Proc_Final = VaciarTarjarequest.TipoProceso;
-                ProporcionesTarjaSampleRequest.TotKilosVac = DatoPesoNeto;
+                ProporcionesTarjaProcesoRequest.Cod_Tem = VaciarTarjarequest.Cod_Tem;
+                ProporcionesTarjaProcesoRequest.Id_Planta = VaciarTarjarequest.Id_Planta;
+                ProporcionesTarjaProcesoRequest.Num_Proc_Final = VaciarTarjarequest.NumProceso;
+                ProporcionesTarjaProcesoRequest.Tip_Proc_Final = VaciarTarjarequest.TipoProceso;
+                ProporcionesTarjaProcesoRequest.TotKilosVac = DatoPesoNeto;
 
-                ProporcionesTarjaSampleResponse = Fnc.EstablecerProporcionesTarjasPorProceso(ProporcionesTarjaSampleRequest);
+                ProporcionesTarjaProcesoResponse = Fnc.EstablecerProporcionesTarjasPorProceso(ProporcionesTarjaProcesoRequest);
                 
-                if (!ProporcionesTarjaSampleResponse.valido)
+                if (!ProporcionesTarjaProcesoResponse.valido)
                 {
                     Response.Realizado = false;
                     Response.MensajeSalida = "No se pudo establecer proporciones por proceso";
@@ -173,13 +173,13 @@ namespace VelviTra.Servicios
         public bool  Insertar(long Num_Proceso, string Id_Tarja, string Cod_Tip_Proceso, string Fecha_Tarja,
                                             string Hora, string Id_Planta, string Cod_Tem, long Id_Linea)
 		{
-			AccesoDatosSQL ObjMarca = new AccesoDatosSQL();
-			ObjMarca.iniTransaccion();
+			AccesoDatosSQL objAccesoDatos = new AccesoDatosSQL();
+			objAccesoDatos.iniTransaccion();
 
             string _Sql_Insert = "INSERT INTO input_proceso (Cod_Tip_Proceso,Num_proceso, Id_Tarja, Cod_Tem, Id_Planta,Fecha,Hora, Id_Linea) VALUES  " +
                     "(@Cod_Tip_Proceso,@Num_Proceso,@Id_Tarja, @Cod_Tem, @Id_Planta,Convert(Varchar,@Fecha_Tarja,103),@Hora,@Id_Linea)";
 
-			ObjMarca.ejecutarQueryTransaccion(_Sql_Insert, new SqlParameter[] {
+			objAccesoDatos.ejecutarQueryTransaccion(_Sql_Insert, new SqlParameter[] {
                 new SqlParameter("@Cod_Tip_Proceso", Cod_Tip_Proceso ?? ""),
                 new SqlParameter("@Num_Proceso", Num_Proceso),
                 new SqlParameter("@Id_Tarja", Id_Tarja ?? ""),
@@ -193,7 +193,7 @@ namespace VelviTra.Servicios
                     "Cod_Tem=@Cod_Tem and Id_Planta_Actual = @Id_Planta";
 
 
-			ObjMarca.ejecutarQueryTransaccion(_Sql_Update, new SqlParameter[] {
+			objAccesoDatos.ejecutarQueryTransaccion(_Sql_Update, new SqlParameter[] {
                 new SqlParameter("@Num_Proceso", Num_Proceso),
                 new SqlParameter("@Cod_Tip_Proceso", Cod_Tip_Proceso ?? ""),
                 new SqlParameter("@Id_Tarja", Id_Tarja ?? ""),
@@ -201,7 +201,7 @@ namespace VelviTra.Servicios
                 new SqlParameter("@Id_Planta", Id_Planta ?? "") });
 
 
-			return ObjMarca.finTransaccion();
+			return objAccesoDatos.finTransaccion();
 		}
     }
 
