@@ -11,13 +11,13 @@ namespace VelviTra.Clases
         public string EncryptPass(string Valor)
         {
             string newPass = "";
-            largo = (Valor.Trim().Length);
+            largo = Valor.Trim().Length;
             ctr = 1;
 
-            while ((ctr <= largo))
+            while (ctr <= largo)
             {
                 int valorascii = Convert.ToChar(Valor.Trim().Substring(ctr - 1, 1));
-                newPass = Convert.ToString(newPass) + Convert.ToString((Strings.Chr(valorascii+17)));
+                newPass = newPass + Strings.Chr(valorascii + 17);
                 ctr = ctr + 1;
             }
 

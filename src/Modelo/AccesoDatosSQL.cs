@@ -173,8 +173,6 @@ namespace VelviTra.Modelo
 
         public String idtrx(String tabla, String codigo)
         {
-            DataTable dt = new DataTable();
-
             AccesoDatosSQL objDatos = new AccesoDatosSQL();
 
             DataTable dts = objDatos.ejecutarSelectDt(selectMaxIdtrx(tabla, codigo));
@@ -209,8 +207,6 @@ namespace VelviTra.Modelo
 
         public String id(String tabla, String codigo, String filtro)
         {
-            DataTable dt = new DataTable();
-
             AccesoDatosSQL objDatos = new AccesoDatosSQL();
 
             DataTable dts = objDatos.ejecutarSelectDt(selectMaxId(tabla, codigo, filtro));
@@ -372,8 +368,6 @@ namespace VelviTra.Modelo
 
         public bool CierraConexion(SqlConnection sqlConex)
         {
-            SqlCommand sqlComma = new SqlCommand();
-            sqlComma.Connection = sqlConex;
             sqlConex.Close();
             return true;
 

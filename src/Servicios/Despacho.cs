@@ -123,7 +123,6 @@ namespace VelviTra.Servicios
             VelviTra.Modelo.AccesoDatosSQL acceso = new Modelo.AccesoDatosSQL();
             Funciones funcion = new Funciones();
             DataTable dt = new DataTable();
-            DataTable dt2 = new DataTable();
 
             string idTarja = Limpiar(VaciarTarjaDespachorequest.Id_Tarja);
             string codTem = Limpiar(VaciarTarjaDespachorequest.Cod_Tem);
@@ -302,7 +301,6 @@ namespace VelviTra.Servicios
             ResponseListadoFotosContenedorDespacho response = new ResponseListadoFotosContenedorDespacho();
             VelviTra.Modelo.AccesoDatosSQL acceso = new Modelo.AccesoDatosSQL();
             DataTable dt = new DataTable();
-            DataTable temp = new DataTable();
             response.Valido = true;
             Funciones funcion = new Funciones();
 
@@ -344,9 +342,7 @@ namespace VelviTra.Servicios
 
                     if (RetornaDataResponse.Valido && RetornaDataResponse.DatoCampo != null)
                     {
-                        Byte[] b = RetornaDataResponse.DatoCampo;
-                        string dev = System.Text.Encoding.ASCII.GetString(b);
-                        linea.Foto = dev.ToString();
+                        linea.Foto = System.Text.Encoding.ASCII.GetString(RetornaDataResponse.DatoCampo);
 
                     }
 

@@ -20,7 +20,6 @@ namespace VelviTra.Servicios
             ResponseListadoPrincipalFumigado response = new ResponseListadoPrincipalFumigado();
             AccesoDatosSQL conn = new AccesoDatosSQL();
 
-            DataTable tbl = new DataTable();
             string query;
 
             query =

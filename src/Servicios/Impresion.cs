@@ -31,7 +31,6 @@ namespace VelviTra.Servicios
                 if (oClient.Connected)
                 {
                     NetworkStream oStream = oClient.GetStream();
-                    StreamReader oReader = new StreamReader(oStream);
                     StreamWriter oWriter = new StreamWriter(oStream);
 
                     oWriter.WriteLine(ImprimirEtiquetaZPLrequest.ZplEtiqueta);

@@ -60,7 +60,6 @@ namespace VelviTra.Servicios
 
             AccesoDatosSQL objSQL = new AccesoDatosSQL();
             Funciones funciones = new Funciones();
-            DataTable dt = new DataTable();
 
             long NumRecep = 0;
             string Cod_Base = "";
@@ -176,7 +175,7 @@ namespace VelviTra.Servicios
                             "Estado_Control, Estado_Fumigado, " +
                             "Cod_Producto, Cod_Base, Cod_Bodega, Peso_Bruto, " +
                             "Cod_variedad, cod_estado, tara_base, cod_productor, Id_Planta, Id_Planta_Actual,Completo, Orden_Venta,Cod_ClienteInt,Estado_Inspeccion, Id_PlantaOrigen) VALUES (" +
-                            "@Id_Tarja, @Cod_Tem, Convert(Varchar,@Fecha_Tarja,103), " + 0.ToString() + ",'RE', @Num_Recep, '', 0, " +
+                            "@Id_Tarja, @Cod_Tem, Convert(Varchar,@Fecha_Tarja,103), 0,'RE', @Num_Recep, '', 0, " +
                             "@Cod_Envase,1,0,0,0, '" + tarjaCalidad + "', " + Convert.ToInt32(tarjaFumigada).ToString() + ", " +
                             "@Cod_Producto, @Cod_Base, @Cod_Bodega, 0, @Cod_Variedad, @Cod_Estado, 0, @Prod_Cod_Productor, @Id_Planta, @Id_Planta, 0, '0', @Cod_ClienteInt, 0, @Id_Planta)";
                         objSQL.ejecutarQueryTransaccionRealizado(SqlTarja, ref guardo, ParametrosRecepcion(GuardarRecepcionSinPelonCamionCompletorequest, NumRecep, tarjaIdTarja, tarjafecha, Cod_Base, Prod_Cod_Productor));

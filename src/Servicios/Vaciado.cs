@@ -54,7 +54,7 @@ namespace VelviTra.Servicios
 
 			ProductorkilosResponse=Fnc.ProductorConMasKilosEntrada(ProductorkilosRequest);
 			
-			CodProductor_Mas_kilos=ProductorkilosResponse.CodProductor_Mas_kilos.ToString();
+			CodProductor_Mas_kilos=ProductorkilosResponse.CodProductor_Mas_kilos;
 
             //INSERTAR INPUT PROCESO
             if (!Insertar(VaciarTarjarequest.NumProceso, VaciarTarjarequest.xtarja, VaciarTarjarequest.TipoProceso, VaciarTarjarequest.xfecha, VaciarTarjarequest.xhora, VaciarTarjarequest.Id_Planta,
@@ -149,8 +149,7 @@ namespace VelviTra.Servicios
         
                 ProductorConMasKilosResponse = Fnc.EstablecerProductorConMasKilos(ProductorConMasKilosRequest);
 
-                bool ok = ProductorConMasKilosResponse.valido;
-                if (!ok)
+                if (!ProductorConMasKilosResponse.valido)
                 {
                     Response.Realizado = false;
                     Response.MensajeSalida = "No se pudo establecer productor con más kilos";
